@@ -272,6 +272,11 @@ namespace XsandOs
 
 		private void Board_Resize(object sender, System.EventArgs e)
 		{
+			// Auto-scaling can resize the form inside InitializeComponent, before Board_Load has
+			// made the nodes.
+			if (Nodez == null) {
+				return;
+			}
 			this.Invalidate();
 		 	RebuildBoard();
 		}
