@@ -277,8 +277,7 @@ namespace XsandOs
 			if (Nodez == null) {
 				return;
 			}
-			this.Invalidate();
-		 	RebuildBoard();
+			ReSizeBoard();
 		}
 		private void ReSizeBoard() {
 			Invalidate();
