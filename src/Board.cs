@@ -297,7 +297,7 @@ namespace XsandOs
 			_nLastHeight = Height;
 		}
 		/// <summary>
-		/// Clamps to a minimum of 142x158, which gives Dim = 158/60+1 = 3.
+		/// Clamps to a minimum of 142x158, which gives Dim = 158/60+1 = 3, and Dim to at most 23.
 		/// </summary>
 		private void GetCalcs() {
 			if (Width < 140) {
@@ -309,6 +309,9 @@ namespace XsandOs
 			// Example: Height 507 gives 507/60+1 = 9, odd so kept; Height 540 gives 10, lowered to
 			// 9.
 			Dim = (Height/ 60)+1;
+			if (Dim > 23) {//nodes are built up to 23, one past Dim-1
+				Dim = 23;
+			}
 			if (Dim%2 == 0) {//needs to be odd;
 				Dim = Dim -1;
 			}

@@ -169,6 +169,9 @@ namespace XsandOs.Tests
 			board.Width = 600;
 			Assert.Equal(622, board.Height);
 			Assert.Equal(11, Dim);
+			board.Height = 1500;	// a large monitor
+			Call("RebuildBoard");
+			Assert.Equal(23, Dim);
 		}
 
 		[Fact]
