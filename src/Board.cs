@@ -421,9 +421,8 @@ namespace XsandOs
 		private void DrawO (System.Drawing.Color clr, Point pt) {
 			Graphics gr = this.CreateGraphics();
 			Pen pGreen = new Pen (clr,3);
-			// Grid coordinates, not pixels, are scaled here; both axes use XIsopin, which matches
-			// the Y axis only while the board is square.
-			gr.DrawRectangle(pGreen,pt.ptX * XIsopin + (Dim*11)/3,pt.ptY*XIsopin + (Dim*11)/3,XIsopin/8,YIsopin/8);
+			// Grid coordinates, not pixels, are scaled here.
+			gr.DrawRectangle(pGreen,pt.ptX * XIsopin + (Dim*11)/3,pt.ptY*YIsopin + (Dim*11)/3,XIsopin/8,YIsopin/8);
 			gr.Dispose();
 		}
 
