@@ -824,23 +824,21 @@ namespace XsandOs
 		private void DrawLineSegment  (System.Drawing.Color cColor, int fromX,int fromY,int toX,int toY) {
 			Graphics gr = this.CreateGraphics();
 			Pen p = new Pen (cColor,6);
-			// Grows the line in 10 steps of 110 ms, about 1.1 seconds, from the end toward the
-			// start; the flag is cleared so only one segment is drawn slowly.
+			// Grows the line in 10 steps of 110 ms, about 1.1 seconds, from the start to the end;
+			// the flag is cleared so only one segment is drawn slowly.
 			if (_bDrawSlow) { //going too fast waiting for O
 				//to finish
 				_bDrawSlow = false;
 				int nStartX,nEndX,nStartY,nEndY,nScaleX,nScaleY;
 				nStartX = (fromX * XIsopin + (Dim*11)/3);
 				nEndX = (toX * XIsopin + (Dim*11)/3);
-				nScaleX = (nStartX-nEndX)/10;
+				nScaleX = (nEndX-nStartX)/10;
 				nStartY = (fromY * YIsopin + (Dim*11)/3);
 				nEndY = (toY * YIsopin + (Dim*11)/3);
-				nScaleY = (nStartY-nEndY)/10;				
+				nScaleY = (nEndY-nStartY)/10;				
 				for (int f = 0; f < 10; f++) {
 					Thread.Sleep(110);
-					nEndX = nEndX + nScaleX;
-					nEndY = nEndY + nScaleY;
-					gr.DrawLine(p,nStartX,nStartY,nEndX,nEndY);
+					gr.DrawLine(p,nStartX,nStartY,nEndX - nScaleX*(9-f),nEndY - nScaleY*(9-f));
 				}
 			} else {
 				gr.DrawLine(p,(fromX * XIsopin + (Dim*11)/3),(fromY * YIsopin + (Dim*11)/3),(toX * XIsopin + (Dim*11)/3),(toY * YIsopin + (Dim*11)/3));
