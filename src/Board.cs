@@ -53,6 +53,11 @@ namespace XsandOs
 		private int _nXWins = 0;
 		private int _nOWins = 0;
 		private bool _bDrawSlow = false;
+		/// <summary>
+		/// One generator for the path search, which draws many times within a millisecond, where
+		/// new time-seeded generators would all give the same value.
+		/// </summary>
+		private Random _Random = new Random();
 		private System.Windows.Forms.Label tbWhoseTurn;
 		private System.Windows.Forms.Label tbXWins;
 		private System.Windows.Forms.Label tbOWins;
@@ -1206,7 +1211,7 @@ namespace XsandOs
 				if (nRet >= nTest) {
 					int nTie = 1;
 					if (nRet == nTest) {
-						Random rnd = new Random();
+						Random rnd = _Random;
 						nTie = rnd.Next(0,3);
 					}
 					if (nTie == 1) {
@@ -1266,7 +1271,7 @@ namespace XsandOs
 				return Ret; //can continue in same path
 			}
 			//can't continue in same path, check other options;
-			Random ndom = new Random();
+			Random ndom = _Random;
 			int nCheck = ndom.Next(0,2);
 			if (nCheck == 0) {
 				Ret = pt;
@@ -1377,7 +1382,7 @@ namespace XsandOs
 		/// </summary>
 		private void ShowPoints (Point [] arPoints, string sWho, int MovesLeft) {
 			Graphics gr = this.CreateGraphics();
-			Random rnd = new Random();
+			Random rnd = _Random;
 			int nRnd1 = rnd.Next(2,250);
 			int nRnd2 = rnd.Next(0,253);
 			int nRnd3 = rnd.Next(2,253);
