@@ -400,6 +400,7 @@ namespace XsandOs
 			if (_LSX != 0) {
 				Pen pWhite = new Pen (Color.White,3);
 				gr.DrawRectangle(pWhite,_LSX,_LSY,_LSWide,_LSTall);
+				pWhite.Dispose();
 			}
 
 			int nxScaler = Nodez [1,0].NodePos.ptX - Nodez [0,0].NodePos.ptX;
@@ -416,12 +417,14 @@ namespace XsandOs
 			_LSWide = nWide;
 			_LSTall = nHight;
 			gr.Dispose();
+			pSliver.Dispose();
 		}
 		private void DrawO (Point pt) {
 			Graphics gr = this.CreateGraphics();
 			Pen pGreen = new Pen (pt.ptClr,3);
 			gr.DrawEllipse(pGreen,new Rectangle (pt.ptX,pt.ptY,XIsopin/6,YIsopin/6));
 			gr.Dispose();
+			pGreen.Dispose();
 		}
 		private void DrawO (System.Drawing.Color clr, Point pt) {
 			Graphics gr = this.CreateGraphics();
@@ -429,6 +432,7 @@ namespace XsandOs
 			// Grid coordinates, not pixels, are scaled here.
 			gr.DrawRectangle(pGreen,pt.ptX * XIsopin + (Dim*11)/3,pt.ptY*YIsopin + (Dim*11)/3,XIsopin/8,YIsopin/8);
 			gr.Dispose();
+			pGreen.Dispose();
 		}
 
 		private void DrawX (Point pt) {
@@ -445,6 +449,7 @@ namespace XsandOs
 			gr.DrawLine(pRed,from2,fromx,to2,to3);
 			gr.DrawLine(pRed,from2,fromy,tox,toy);
 			gr.Dispose();
+			pRed.Dispose();
 		}
 
 		private void Board_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
@@ -825,6 +830,7 @@ namespace XsandOs
 			Pen p = new Pen (cColor,6);
 			gr.DrawLine(p,(fromX * XIsopin + (Dim*11)/3),(fromY * YIsopin + (Dim*11)/3),(toX * XIsopin + (Dim*11)/3),(toY * YIsopin + (Dim*11)/3));
 			gr.Dispose();
+			p.Dispose();
 		}
 		private void DrawLineSegment  (System.Drawing.Color cColor, int fromX,int fromY,int toX,int toY) {
 			Graphics gr = this.CreateGraphics();
@@ -849,6 +855,7 @@ namespace XsandOs
 				gr.DrawLine(p,(fromX * XIsopin + (Dim*11)/3),(fromY * YIsopin + (Dim*11)/3),(toX * XIsopin + (Dim*11)/3),(toY * YIsopin + (Dim*11)/3));
 			}
 			gr.Dispose();
+			p.Dispose();
 			try {
 				// Ownership is stored on the midpoint intersection, taking the type of the from
 				// node, so X segments give "X" and O segments "O".
