@@ -17,8 +17,8 @@ namespace XsandOs
 		/// first Dim of each are in play.
 		/// </summary>
 		private Nodes [,] Nodez;
-		private int YIsopin = 0;
-		private int XIsopin = 0;
+		private int YSpacing = 0;
+		private int XSpacing = 0;
 		//variable used in Path Finding
 		private int Dim = 0;//it will be calculated, roughly half the row size;
 		private System.ComponentModel.IContainer components = null;
@@ -66,8 +66,8 @@ namespace XsandOs
 			InitializeComponent();
 		}
 		private void Board_Load(object sender, System.EventArgs e) {
-			// GetCalcs must run before the array is built because BuildArrayofNodes uses XIsopin,
-			// YIsopin and Dim for node positions.
+			// GetCalcs must run before the array is built because BuildArrayofNodes uses XSpacing,
+			// YSpacing and Dim for node positions.
 			GetCalcs();
 			Nodez = new Nodes [25,25]; 
 			// A false return ends the form before any play.
@@ -320,9 +320,9 @@ namespace XsandOs
 			if (Dim%2 == 0) {//needs to be odd;
 				Dim = Dim -1;
 			}
-			// Cell spacing in pixels; with Width 506 and Dim 9, XIsopin = 506/9-6 = 50.
-			YIsopin = Height / Dim - 6;
-			XIsopin = Width / Dim - 6;
+			// Cell spacing in pixels; with Width 506 and Dim 9, XSpacing = 506/9-6 = 50.
+			YSpacing = Height / Dim - 6;
+			XSpacing = Width / Dim - 6;
 		}
 		/// <summary>
 		/// NodeType "X" here is only a placeholder; PaintXsnOs sets the real type of every node
@@ -333,8 +333,8 @@ namespace XsandOs
 				for(int x = 0; x < 24; x++) {
 					Nodez [x,y] = new Nodes();
 					// The offset Dim*11/3 is the top-left margin, e.g. Dim 9 gives 33 pixels.
-					Nodez [x,y].NodePos.ptX = x * XIsopin + (Dim*11)/3;
-					Nodez [x,y].NodePos.ptY = y * YIsopin + (Dim*11)/3;
+					Nodez [x,y].NodePos.ptX = x * XSpacing + (Dim*11)/3;
+					Nodez [x,y].NodePos.ptY = y * YSpacing + (Dim*11)/3;
 					Nodez [x,y].NodeType = "X";
 					Nodez [x,y].NodePos.ptClr = System.Drawing.Color.Red;
 				}						
@@ -356,8 +356,8 @@ namespace XsandOs
 		private void AdjustArrayofNodes () {
 			for (int y = 0; y < 24; y++) {
 				for(int x = 0; x < 24; x++) {
-					Nodez [x,y].NodePos.ptX = x * XIsopin + (Dim*11)/3;
-					Nodez [x,y].NodePos.ptY = y * YIsopin + (Dim*11)/3;
+					Nodez [x,y].NodePos.ptX = x * XSpacing + (Dim*11)/3;
+					Nodez [x,y].NodePos.ptY = y * YSpacing + (Dim*11)/3;
 				}						
 			}
 		}
@@ -422,7 +422,7 @@ namespace XsandOs
 		private void DrawO (Point pt) {
 			Graphics gr = this.CreateGraphics();
 			Pen pGreen = new Pen (pt.ptClr,3);
-			gr.DrawEllipse(pGreen,new Rectangle (pt.ptX,pt.ptY,XIsopin/6,YIsopin/6));
+			gr.DrawEllipse(pGreen,new Rectangle (pt.ptX,pt.ptY,XSpacing/6,YSpacing/6));
 			gr.Dispose();
 			pGreen.Dispose();
 		}
@@ -430,7 +430,7 @@ namespace XsandOs
 			Graphics gr = this.CreateGraphics();
 			Pen pGreen = new Pen (clr,3);
 			// Grid coordinates, not pixels, are scaled here.
-			gr.DrawRectangle(pGreen,pt.ptX * XIsopin + (Dim*11)/3,pt.ptY*YIsopin + (Dim*11)/3,XIsopin/8,YIsopin/8);
+			gr.DrawRectangle(pGreen,pt.ptX * XSpacing + (Dim*11)/3,pt.ptY*YSpacing + (Dim*11)/3,XSpacing/8,YSpacing/8);
 			gr.Dispose();
 			pGreen.Dispose();
 		}
@@ -438,7 +438,7 @@ namespace XsandOs
 		private void DrawX (Point pt) {
 			Graphics gr = this.CreateGraphics();
 			Pen pRed = new Pen (pt.ptClr,3);
-			int len = XIsopin / 9;
+			int len = XSpacing / 9;
 			int fromx = pt.ptY - len;
 			int from2 = pt.ptX - len;
 			int fromy = pt.ptY + len;
@@ -828,7 +828,7 @@ namespace XsandOs
 		private void ReDrawLineSegment(System.Drawing.Color cColor, int fromX,int fromY,int toX,int toY) {
 			Graphics gr = this.CreateGraphics();
 			Pen p = new Pen (cColor,6);
-			gr.DrawLine(p,(fromX * XIsopin + (Dim*11)/3),(fromY * YIsopin + (Dim*11)/3),(toX * XIsopin + (Dim*11)/3),(toY * YIsopin + (Dim*11)/3));
+			gr.DrawLine(p,(fromX * XSpacing + (Dim*11)/3),(fromY * YSpacing + (Dim*11)/3),(toX * XSpacing + (Dim*11)/3),(toY * YSpacing + (Dim*11)/3));
 			gr.Dispose();
 			p.Dispose();
 		}
@@ -841,18 +841,18 @@ namespace XsandOs
 				//to finish
 				_bDrawSlow = false;
 				int nStartX,nEndX,nStartY,nEndY,nScaleX,nScaleY;
-				nStartX = (fromX * XIsopin + (Dim*11)/3);
-				nEndX = (toX * XIsopin + (Dim*11)/3);
+				nStartX = (fromX * XSpacing + (Dim*11)/3);
+				nEndX = (toX * XSpacing + (Dim*11)/3);
 				nScaleX = (nEndX-nStartX)/10;
-				nStartY = (fromY * YIsopin + (Dim*11)/3);
-				nEndY = (toY * YIsopin + (Dim*11)/3);
+				nStartY = (fromY * YSpacing + (Dim*11)/3);
+				nEndY = (toY * YSpacing + (Dim*11)/3);
 				nScaleY = (nEndY-nStartY)/10;				
 				for (int f = 0; f < 10; f++) {
 					Thread.Sleep(110);
 					gr.DrawLine(p,nStartX,nStartY,nEndX - nScaleX*(9-f),nEndY - nScaleY*(9-f));
 				}
 			} else {
-				gr.DrawLine(p,(fromX * XIsopin + (Dim*11)/3),(fromY * YIsopin + (Dim*11)/3),(toX * XIsopin + (Dim*11)/3),(toY * YIsopin + (Dim*11)/3));
+				gr.DrawLine(p,(fromX * XSpacing + (Dim*11)/3),(fromY * YSpacing + (Dim*11)/3),(toX * XSpacing + (Dim*11)/3),(toY * YSpacing + (Dim*11)/3));
 			}
 			gr.Dispose();
 			p.Dispose();
@@ -1409,7 +1409,7 @@ namespace XsandOs
 					break;
 				}
 				nCount++;
-				gr.DrawLine(p,(arPoints [i].ptX * XIsopin + (Dim*11)/3),(arPoints [i].ptY * YIsopin + (Dim*11)/3),(nX2 * XIsopin + (Dim*11)/3),(nY2 * YIsopin + (Dim*11)/3));
+				gr.DrawLine(p,(arPoints [i].ptX * XSpacing + (Dim*11)/3),(arPoints [i].ptY * YSpacing + (Dim*11)/3),(nX2 * XSpacing + (Dim*11)/3),(nY2 * YSpacing + (Dim*11)/3));
 			}
 			gr.Dispose();
 		}
@@ -1438,7 +1438,7 @@ namespace XsandOs
 					break;
 				}
 				nCount++;
-				gr.DrawLine(p,(arPoints [i].ptX * XIsopin + (Dim*11)/3),(arPoints [i].ptY * YIsopin + (Dim*11)/3),(nX2 * XIsopin + (Dim*11)/3),(nY2 * YIsopin + (Dim*11)/3));
+				gr.DrawLine(p,(arPoints [i].ptX * XSpacing + (Dim*11)/3),(arPoints [i].ptY * YSpacing + (Dim*11)/3),(nX2 * XSpacing + (Dim*11)/3),(nY2 * YSpacing + (Dim*11)/3));
 			}
 			gr.Dispose();
 			if (nCount > 0) {
@@ -1474,7 +1474,7 @@ namespace XsandOs
 					break;
 				}
 				nCount++;
-				gr.DrawLine(p,(arPoints [i].ptX * XIsopin + (Dim*11)/3),(arPoints [i].ptY * YIsopin + (Dim*11)/3),(nX2 * XIsopin + (Dim*11)/3),(nY2 * YIsopin + (Dim*11)/3));
+				gr.DrawLine(p,(arPoints [i].ptX * XSpacing + (Dim*11)/3),(arPoints [i].ptY * YSpacing + (Dim*11)/3),(nX2 * XSpacing + (Dim*11)/3),(nY2 * YSpacing + (Dim*11)/3));
 			}
 			gr.Dispose();
 			if (nCount > 0) {
