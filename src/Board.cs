@@ -439,15 +439,12 @@ namespace XsandOs
 			Graphics gr = this.CreateGraphics();
 			Pen pRed = new Pen (pt.ptClr,3);
 			int len = XSpacing / 9;
-			int fromx = pt.ptY - len;
-			int from2 = pt.ptX - len;
-			int fromy = pt.ptY + len;
-			int tox = pt.ptX + len;
-			int toy = pt.ptY - len;
-			int to2 = pt.ptX + len;
-			int to3 = pt.ptY + len;
-			gr.DrawLine(pRed,from2,fromx,to2,to3);
-			gr.DrawLine(pRed,from2,fromy,tox,toy);
+			int top = pt.ptY - len;
+			int left = pt.ptX - len;
+			int bottom = pt.ptY + len;
+			int right = pt.ptX + len;
+			gr.DrawLine(pRed,left,top,right,bottom);
+			gr.DrawLine(pRed,left,bottom,right,top);
 			gr.Dispose();
 			pRed.Dispose();
 		}
