@@ -452,30 +452,30 @@ namespace XsandOs
 		private void Board_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
 			// F1 to F6 always work; F9, F10 and F12 are honoured only after F8 has switched the
 			// logic display on.
-			if (e.KeyValue == Convert.ToChar (Keys.F1)) {
+			if (e.KeyCode == Keys.F1) {
 				DisplayInformation();
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F4)) {
+			if (e.KeyCode == Keys.F4) {
 				UnDoLastMove();
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F3)) {
+			if (e.KeyCode == Keys.F3) {
 				StartGame();
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F5)) {
+			if (e.KeyCode == Keys.F5) {
 				MessageBox.Show("F1 Introduction\nF3 will start new game\nF4 will undo last move (someday)\nF6 Will Continue after Undo(F4)\n\nGame By J R Dunmore. Contact at feedback@mail.example");
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F6)) {
+			if (e.KeyCode == Keys.F6) {
 				Continue();
 			}
 
-			if (e.KeyValue == Convert.ToChar (Keys.F8)) {
+			if (e.KeyCode == Keys.F8) {
 				_bShowLogic = ! _bShowLogic;
 			}
 
 			if (!_bShowLogic) {
 				return;
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F9)) {
+			if (e.KeyCode == Keys.F9) {
 				int nPath = FindMazePath("O",Nodez);
 				// FindMazePath returns 99 when no route exists, so anything under 90 is a real
 				// path length.
@@ -483,13 +483,13 @@ namespace XsandOs
 					ShowPoints (this.BestPoints,"O",nPath);
 				}
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F10)) {
+			if (e.KeyCode == Keys.F10) {
 				int nPath = FindMazePath("X",Nodez);
 				if (nPath < 90) {
 					ShowPoints (this.BestPoints,"X",nPath);
 				}
 			}
-			if (e.KeyValue == Convert.ToChar (Keys.F12)) {
+			if (e.KeyCode == Keys.F12) {
 				_bXisComputer = ! _bXisComputer;
 			}
 		}
