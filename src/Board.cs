@@ -545,10 +545,9 @@ namespace XsandOs
 		private void Board_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			System.Drawing.Point mPt = System.Windows.Forms.Control.MousePosition;
-			Point newPt = new Point (mPt.X, Control.MousePosition.Y);
 			// MousePosition is in screen coordinates; subtracting the form's Left and Top plus 35
 			// for the caption and border gives form-client pixels to match node positions.
-			Point curPt = FindNearestNode(newPt.ptX - this.Left,newPt.ptY - this.Top-35);
+			Point curPt = FindNearestNode(mPt.X - this.Left,mPt.Y - this.Top-35);
 			// 99,99 is the sentinel FindNearestNode returns when no node is within 24 pixels.
 			if (curPt.ptX == 99 && curPt.ptY == 99) {
 				return; //too close or off the board
@@ -691,7 +690,7 @@ namespace XsandOs
 			// BestPoints is overwritten by every FindMazePath call, so the enemy route is saved
 			// here before the second search.
 			int nPath = FindMazePath(sEnemy,Nodez);
-			Point [] aEnemyCrossPoints = BestPoints;;
+			Point [] aEnemyCrossPoints = BestPoints;
 			
 			// Owned intersections count 2 each, and the route alternates marks and intersections,
 			// so (points - owned*2 - 1)/2 approximates moves left, e.g. 9 points with one owned:
@@ -999,7 +998,7 @@ namespace XsandOs
 			}
 
 			if (htPathCount.Count == 1) {
-				this.BestPoints = (Point []) htPathCount [(int) 0];
+				this.BestPoints = (Point []) htPathCount [0];
 				return this.BestPoints.Length;
 			}
 			Random ndom = new Random();
@@ -1158,9 +1157,8 @@ namespace XsandOs
 				}
 			}
 			if (_bShowLogic) {
-				int nai = 0;
 				for (int x = 0; x < htPaths.Count;x++) {
-					ShowPoints ((Point [])htPaths [(object)x],sWho,nai);
+					ShowPoints ((Point [])htPaths [x],sWho,0);
 				}
 			}
 									
@@ -1209,17 +1207,16 @@ namespace XsandOs
 			int nRet = 999;    //A tie is broken by a coin flip, my path for example may not be best for my 
 			//partner because our lines might intersect
 			for (int i = 0; i < aPaths.Count;i++) {
-				int nTest = GetLeastMoves ((Point [])aPaths [(object)i],sWho);
+				int nTest = GetLeastMoves ((Point [])aPaths [i],sWho);
 				// A strictly lower score always wins; an equal one replaces the current best only
 				// when Next(0,3) gives 1, one chance in three.
 				if (nRet >= nTest) {
 					int nTie = 1;
 					if (nRet == nTest) {
-						Random rnd = _Random;
-						nTie = rnd.Next(0,3);
+						nTie = _Random.Next(0,3);
 					}
 					if (nTie == 1) {
-						this.BestPoints = (Point [])aPaths [(object)i];
+						this.BestPoints = (Point [])aPaths [i];
 						nRet = nTest;
 					}
 				}
@@ -1275,8 +1272,7 @@ namespace XsandOs
 				return Ret; //can continue in same path
 			}
 			//can't continue in same path, check other options;
-			Random ndom = _Random;
-			int nCheck = ndom.Next(0,2);
+			int nCheck = _Random.Next(0,2);
 			if (nCheck == 0) {
 				Ret = pt;
 				//reverse direction, continue in other direction
@@ -1370,7 +1366,6 @@ namespace XsandOs
 		}
 
 		private string DisplayNodez (Nodes [,] tNodez) {
-			int nLen = tNodez.Length;
 			string sMsg = string.Empty;
 			for (int y = 0; y < Dim; y++) {
 				for(int x = 0; x < Dim; x++) {
