@@ -89,8 +89,8 @@ namespace XsandOs
 			BuildArrayofNodes();
 			this.Invalidate();
 			if (_bOisComputer && _bXisComputer){
-				DialogResult voh = MessageBox.Show ("Play Again?","Well?",MessageBoxButtons.YesNo);
-				if (voh == DialogResult.No) {
+				DialogResult drAnswer = MessageBox.Show ("Play Again?","Well?",MessageBoxButtons.YesNo);
+				if (drAnswer == DialogResult.No) {
 					return;
 				}
 			}
