@@ -1381,10 +1381,9 @@ namespace XsandOs
 		/// </summary>
 		private void ShowPoints (Point [] arPoints, string sWho, int MovesLeft) {
 			Graphics gr = this.CreateGraphics();
-			Random rnd = _Random;
-			int nRnd1 = rnd.Next(2,250);
-			int nRnd2 = rnd.Next(0,253);
-			int nRnd3 = rnd.Next(2,253);
+			int nRnd1 = _Random.Next(2,250);
+			int nRnd2 = _Random.Next(0,253);
+			int nRnd3 = _Random.Next(2,253);
 			Color clr = Color.FromArgb(nRnd2,nRnd1,nRnd3);
 			Pen p = new Pen (clr,4);
 			int nCount = 0;
